@@ -377,7 +377,6 @@ namespace excelcs001
             try
             {
                 //worksheetを保存せず閉じる
-                worksheet.Dispose();
                 worksheet = null;
             }
             catch (Exception ex)
