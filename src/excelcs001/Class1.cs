@@ -39,7 +39,7 @@ namespace excelcs001
                     workbook = new XLWorkbook();//新しいExcelファイル
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -82,7 +82,7 @@ namespace excelcs001
             {
                 return worksheet.Cell(y1, x1).GetString();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "";
             }
@@ -98,7 +98,7 @@ namespace excelcs001
             {
                 return worksheet.Cell(y1, x1).FormulaA1;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "";
             }
@@ -115,7 +115,7 @@ namespace excelcs001
                 cell = worksheet.Cell(y1, x1);
                 cell.Value = val01;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -138,7 +138,7 @@ namespace excelcs001
                 cell = worksheet.Cell(y1, x1);
                 cell.Value = str;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -161,7 +161,7 @@ namespace excelcs001
                 cell = worksheet.Cell(y1, x1);
                 cell.FormulaA1 = str;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -258,7 +258,7 @@ namespace excelcs001
                     cell.Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Right;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -279,7 +279,7 @@ namespace excelcs001
                 //(y1,x1)から(y2,x2)の範囲を指定し、Merge()で結合
                 worksheet.Range(y1, x1, y2, x2).Merge();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -343,7 +343,7 @@ namespace excelcs001
                 worksheet.PageSetup.Margins.Header = header1 / 25.4;
                 worksheet.PageSetup.Margins.Footer = footer1 / 25.4;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 //失敗
                 return -1;
@@ -363,7 +363,7 @@ namespace excelcs001
             {
                 workbook.SaveAs(filename);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -379,7 +379,7 @@ namespace excelcs001
                 //worksheetを保存せず閉じる
                 worksheet = null;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -396,7 +396,7 @@ namespace excelcs001
                 workbook.Dispose();
                 workbook = null;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
